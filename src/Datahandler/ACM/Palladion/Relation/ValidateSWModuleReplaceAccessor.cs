@@ -10,7 +10,6 @@ using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Misc;
 using TorneTec.Hbc.Data.Helpers.RelationAccessor;
 using TorneTec.Hbc.Data.Helpers.MapperAccessor;
-using TorneTec.Hbc.Data.Helpers.Result;
 using TorneTec.Hbc.Data.Management;
 using torneTec.EIF.Tools;
 using torneTec.EIF.GUI.Definitions.Interfaces;
