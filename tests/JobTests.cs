@@ -101,6 +101,46 @@ public class JobTests
         Assert.Empty(this.Tree.Children(system));
     }
 
+    [Fact]
+    public void InvertedBaseAsksBeforeTheReplaceAndRefusesTheSameAddAgain()
+    {
+        IRelationAccessor inverted = this.Relation("torneTec_EIF_GUIHandler_ACM_Inverted_Base");
+        IObjectBase engine = this.Module("Engine", "1.0", false);
+        IObjectBase gearbox = this.Module("Gearbox", "2.0", false);
+        this.Tree.Add(new[] { engine }, null, null);
+
+        Assert.True(inverted.Add(new[] { engine }, gearbox, null).Succeeded);
+        Assert.Single(this.answer.Questions);
+        Assert.Same(gearbox, Assert.Single(this.Tree.Children(engine)));
+
+        Assert.Equal("Entity already exists in parent.", Message(inverted.Add(new[] { engine }, gearbox, null)));
+        Assert.Single(this.answer.Questions);
+    }
+
+    [Fact]
+    public void InvertedDsEcuAddsAModuleOnlyUnderADsEcu()
+    {
+        IRelationAccessor inverted = this.Relation("torneTec_EIF_GUIHandler_ACM_Inverted_dsECU");
+        IObjectBase engine = this.Module("Engine", "1.0", false);
+        IObjectBase system = this.host.CreateObject("torneTec_EIF_TSystem", "Sys", null, false);
+        IObjectBase ecu = this.host.CreateObject("torneTec_EIF_dsECU", "ECU", null, false);
+
+        Assert.Equal("Parent is not a dsECU.", Message(inverted.Add(new[] { engine }, system, null)));
+        Assert.Equal("Parent is not a dsECU.", Message(inverted.Add(new[] { engine }, null, null)));
+        Assert.True(inverted.Add(new[] { engine }, ecu, null).Succeeded);
+        Assert.Same(ecu, Assert.Single(this.Tree.Children(engine)));
+        Assert.Empty(this.answer.Questions);
+
+        // Only the objects relation's nodes are validated: a TSystem is not.
+        Assert.True(inverted.Add(new[] { system }, engine, null).Succeeded);
+    }
+
+    [Fact]
+    public void ValidateObjectNeedsItsArgumentSchema()
+    {
+        Assert.Throws<NotSupportedException>(() => this.Relation("torneTec_EIF_Datahandler_ACM_ValidateObject", new Container("Test", ""), this.Tree));
+    }
+
     private static string Message(IResult result)
     {
         return ((Result)result).MessageInformation;
