@@ -21,10 +21,11 @@ public static class Program
         {
             // The library holds one object of a type and name: naming it again inserts it again.
             string[] part = arg.Split(':');
+            string key = part[0] + ":" + part[1];
             IObjectBase obj;
-            if (!library.TryGetValue(part[0] + ":" + part[1], out obj))
+            if (!library.TryGetValue(key, out obj))
             {
-                library[part[0] + ":" + part[1]] = obj = host.CreateObject(
+                library[key] = obj = host.CreateObject(
                     "torneTec_EIF_" + part[0], part[1], part.Length > 2 ? part[2] : null, part.Length > 3 && part[3] == "AddOn");
             }
             IResult canAdd = insert.CanAdd(new[] { obj });

@@ -35,6 +35,7 @@ namespace torneTec.Application.DataAccessHelpers
             this.Access = new Access(this);
             TreeRelation tree = new TreeRelation();
             DropRelation drop = new DropRelation(tree, this.objects);
+            EntityRelation modules = new EntityRelation(this.objects, "torneTec_EIF_SWModule");
             this.relations = new Dictionary<string, IRelationAccessor>
             {
                 { "torneTec_EIF_Servicehandler", tree },
@@ -45,8 +46,8 @@ namespace torneTec.Application.DataAccessHelpers
                 { "torneTec_EIF_ConfigurationEntitiesTodSPACE_EIF_Cfg_Status", drop.CopyStatus },
                 { "torneTec_EIF_Cfg_StatusTodSPACE_EIF_ConfigurationEntitiesOrigInverse", drop.OriginalStatus },
                 { "torneTec_EIF_TSystemEntities", new EntityRelation(this.objects, "torneTec_EIF_TSystem") },
-                { "torneTec_EIF_SWModuleEntities", new EntityRelation(this.objects, "torneTec_EIF_SWModule") },
-                { "torneTec_EIF_SWModule", new EntityRelation(this.objects, "torneTec_EIF_SWModule") },
+                { "torneTec_EIF_SWModuleEntities", modules },
+                { "torneTec_EIF_SWModule", modules },
                 { "torneTec_EIF_Servicehandler_Delete_Inverted", new DeleteInvertedRelation { Decorated = tree } },
             };
             torneTec.EIF.Tools.Object.Register("torneTec.EIF.ApplRoot", new ApplRoot());
