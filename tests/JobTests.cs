@@ -77,8 +77,13 @@ public class JobTests
         Assert.True(replace.Add(new[] { engine }, gearbox, null).Succeeded);
         Assert.Same(engine, Assert.Single(this.Tree.Children(gearbox)));
 
-        Assert.True(replace.Add(new[] { this.Module("Diag", "1.0", true) }, gearbox, null).Succeeded);
+        IObjectBase diag = this.Module("Diag", "1.0", true);
+        Assert.True(replace.Add(new[] { diag }, gearbox, null).Succeeded);
         Assert.Equal(2, this.answer.Questions.Count);
+
+        this.answer.Result = DialogResult.Cancel;
+        Assert.False(replace.Add(new[] { diag, this.Module("Brake", "3.0", false) }, gearbox, null).Succeeded);
+        Assert.Equal("Do you want to replace the existing Software Module\n'Brake' version 3.0 with\n'Gearbox' version 2.0 ?", this.answer.Questions[2]);
     }
 
     [Fact]

@@ -162,9 +162,10 @@ namespace torneTec.EIF.Datahandler.ACM.Palladion.Relation
             {
                 string uiMessageReplace = "Do you want to replace the existing Software Module\n";
 
-                // The message names the first node of eN even when the match was found on a later
-                // node.
-                uiMessageReplace += "'" + datName.GetValue(eN.FirstOrDefault()).ToString() + "' version " + datVersion.GetValue(eN.FirstOrDefault()).ToString() + " with\n";
+                // The message names the node of eN that matched, which need not be the first one.
+                IObjectBase objOld = eN.First(obj => ValidateInformation(new[] { obj }, parent));
+
+                uiMessageReplace += "'" + datName.GetValue(objOld).ToString() + "' version " + datVersion.GetValue(objOld).ToString() + " with\n";
 
                 uiMessageReplace += "'" + datName.GetValue(parent).ToString() + "' version " + datVersion.GetValue(parent).ToString() + " ?";
 
