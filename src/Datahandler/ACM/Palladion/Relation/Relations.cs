@@ -17,7 +17,7 @@ namespace torneTec.EIF.Datahandler.ACM.Palladion.Relation
         /// <param name="args">The args.</param>
         /// <returns>the relation accessor</returns>
         [RelationAccessorProvider("torneTec_EIF_GUIHandler_ACM_ValidateSWModuleReplace")]
-        public static IRelationAccessor ValidateObjectRelation(IInitializationInfo initInfo, System.Collections.IList args)
+        public static IRelationAccessor ValidateSWModuleReplaceRelation(IInitializationInfo initInfo, System.Collections.IList args)
         {
             // The kernel access becomes dataKernel and the module's own access becomes
             // dataManagement; args must match the accessor's schema or its constructor throws.
