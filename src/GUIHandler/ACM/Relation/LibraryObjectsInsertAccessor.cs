@@ -163,7 +163,7 @@ namespace torneTec.EIF.GUIHandler.ACM.Relation
 
         public override IResult Add(IEnumerable<IObjectBase> eN, IObjectBase parent, IObjectBase follower)
         {
-            if (!this.CanAdd((eN)).Succeeded)
+            if (!this.CanAdd(eN).Succeeded)
             {
                 return Result.Error;
             }

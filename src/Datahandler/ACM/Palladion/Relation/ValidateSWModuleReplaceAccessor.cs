@@ -116,12 +116,9 @@ namespace torneTec.EIF.Datahandler.ACM.Palladion.Relation
 
             this.datFlags = dataManagement.DataAspect.GetDataAccessor<uint>("Flags");
 
-            torneTec.EIF.Tools.Object objNew = torneTec.EIF.Tools.Object.CreateObject<torneTec.EIF.Tools.Object>("torneTec.EIF.ApplRoot");
-
             torneTec.EIF.Tools.Object objMessageFilter = torneTec.EIF.Tools.Object.CreateObject<torneTec.EIF.Tools.Object>("torneTec.EIF.ApplRoot");
 
-            // Only this second object's interface is kept; the dialog shown in Add is reached
-            // through it.
+            // The dialog shown in Add is reached through the application root's interface.
             this.iMessagesReplace = torneTec.EIF.Tools.Object.GetInterface<IFMessagesReplace>(objMessageFilter);
         }
 
@@ -154,8 +151,6 @@ namespace torneTec.EIF.Datahandler.ACM.Palladion.Relation
         /// <returns>a result</returns>
         public override IResult Add(IEnumerable<IObjectBase> eN, IObjectBase parent, IObjectBase follower)
         {
-            var success = Result.Success;
-
             // The dialog appears only when an old node and the new parent are both software
             // modules without add-on code; every other add goes straight through.
             if(ValidateInformation(eN, parent))
